@@ -24,6 +24,7 @@ public class IAPManager
     private Action _failCallback;
 
 	private IAPInterface _interface;
+	public bool UseW00t;
 
 	public static IAPManager Instance
 	{
@@ -45,7 +46,7 @@ public class IAPManager
     public void Initialize()
     {
         _initialized = false;
-		_interface = new IAPUnity();
+		_interface = UseW00t ? new IAPW00t() : new IAPUnity();
 		_interface.SetManager(_instance);
 		_interface.InitializeWithProducts();
     }

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class Trace
+{
+	public static void Log(object message) {
+		Debug.Log(message);
+	}
+}
