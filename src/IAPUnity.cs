@@ -13,8 +13,7 @@ public class IAPUnity: IAPInterface, IStoreListener {
 	private bool _isRestoring;
 
 	public override void InitializeWithProducts() {
-		ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
-		_productBuilder = builder;
+		_productBuilder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
 		_productBuilder.AddProduct(IAPManager.CoinPack1, ProductType.Consumable, new IDs{
 			{IAPManager.CoinPack1, "GooglePlay"},
 			{IAPManager.CoinPack1, "MacAppStore"}
