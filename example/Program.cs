@@ -1,4 +1,4 @@
-// Plays the engine's part (scene, components, time) and drives each job once; `-- w00t` buys through w00t.
+// Plays the engine's part (scene, components, time) and drives each feature once; `-- w00t` buys through w00t.
 using System;
 using DragonBones;
 using UnityEngine;
